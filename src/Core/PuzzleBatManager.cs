@@ -92,7 +92,7 @@ namespace Atlantis.Core
                 {
                     PerformSingleBatFly(coord);
                     // Keeps the spawner from producing a match at the cell a bat just vacated.
-                    SpawnRestrictArg arg = new SpawnRestrictArg(SpawnRestrictType.NotMatch);
+                    SpawnRestrictArg arg = new SpawnRestrictArg(SpawnRestrictType.WouldNotMatch);
                     m_panScene.Pan.Spawner.AddSpawnRestriction(coord, arg);
                 }
                 ShowFenceBreak();

@@ -1,6 +1,5 @@
 using CitrusFramework;
 using UnityEngine;
-using Utility;
 using Atlantis.Core;
 using DG.Tweening;
 

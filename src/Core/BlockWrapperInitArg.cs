@@ -1,0 +1,9 @@
+namespace Atlantis.Core
+{
+    public class BlockWrapperInitArg
+    {
+        public PuzzlePanScene PanScene;
+        public Coordinate Coord;
+        public bool isFirstInPan;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Atlantis.Battle
+{
+    public enum CharacterGroup
+    {
+        Mate,
+        Enemy,
+    }
+}

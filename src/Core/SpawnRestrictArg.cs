@@ -1,0 +1,12 @@
+namespace Atlantis.Core
+{
+    public class SpawnRestrictArg
+    {
+        public SpawnRestrictType Type;
+
+        public SpawnRestrictArg(SpawnRestrictType type)
+        {
+            Type = type;
+        }
+    }
+}

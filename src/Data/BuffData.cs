@@ -1,0 +1,11 @@
+namespace Atlantis
+{
+    /// <summary>
+    /// A block buff of the built-in block buff table with the effect its fx column names.
+    /// </summary>
+    public class BuffData
+    {
+        public int Id;
+        public EffectData EffectData;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Atlantis
+{
+    public class CoordinateData
+    {
+        public Coordinate Coord;
+    }
+}

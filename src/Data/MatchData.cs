@@ -1,0 +1,7 @@
+namespace Atlantis
+{
+    public class MatchData
+    {
+        public MatchType MatchType;
+    }
+}

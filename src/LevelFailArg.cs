@@ -1,0 +1,7 @@
+namespace Atlantis
+{
+    public class LevelFailArg : System.EventArgs
+    {
+        public LevelFailReasonType failReason;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Atlantis
+{
+    public enum LevelFailReasonType
+    {
+        BatFly,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Atlantis
+{
+    public class RefreshRankArg : System.EventArgs
+    {
+        public UI.RankType type;
+        public int Levelid;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Atlantis.UI
+{
+    public enum RankType
+    {
+        Friend,
+        World,
+    }
+}

@@ -1,0 +1,6 @@
+namespace Atlantis.World
+{
+    public class FriendLevelCurrent
+    {
+    }
+}

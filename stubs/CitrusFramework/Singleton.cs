@@ -1,0 +1,21 @@
+// Stand-in for CitrusFramework's Singleton<T>: one shared instance of T, made on first use.
+
+namespace CitrusFramework
+{
+    public class Singleton<T> where T : class, new()
+    {
+        private static T m_instance;
+
+        public static T Instance
+        {
+            get
+            {
+                if (m_instance == null)
+                {
+                    m_instance = new T();
+                }
+                return m_instance;
+            }
+        }
+    }
+}
