@@ -9,6 +9,8 @@ namespace Atlantis.Core
         public BlockInstanceData Data;
         public BuffData BuffData;
         public int Life;
+        // Set when an elimination next to the block hits its buff; a box opens only then.
+        public bool IsBuffEffected;
 
         public CoreBlock(BlockInitArg arg)
         {
@@ -28,14 +30,6 @@ namespace Atlantis.Core
             get
             {
                 return Data != null ? Data.MatchData.MatchType : MatchType.None;
-            }
-        }
-
-        public bool IsBuffEffected
-        {
-            get
-            {
-                return BuffData != null;
             }
         }
 
@@ -59,6 +53,7 @@ namespace Atlantis.Core
         public void RemoveBuff(bool isEliminated)
         {
             BuffData = null;
+            IsBuffEffected = false;
             if(m_pan != null)
             {
                 m_pan.BoxManager.BoxedBlock.Remove(this);

@@ -303,8 +303,9 @@ namespace Atlantis.Core
         }
 
         /// <summary>
-        /// Removes the runs and the handed-in units and counts the removed blocks. A big block
-        /// loses one life for each removed cell next to it and goes when its life is spent.
+        /// Removes the runs and the handed-in units and counts the removed blocks. A removed cell
+        /// puts the buffs of its neighbours in effect. A big block loses one life for each removed
+        /// cell next to it and goes when its life is spent.
         /// Returns the removed cells; DestroyedBigBlocks holds the anchors of big blocks gone.
         /// </summary>
         public List<Coordinate> Eliminate()
@@ -339,6 +340,10 @@ namespace Atlantis.Core
                 List<Coordinate> nears = GetValidNearCoords(coords[i]);
                 for(int j = 0; j < nears.Count; j++)
                 {
+                    if(this[nears[j]] != null && this[nears[j]].BuffData != null)
+                    {
+                        this[nears[j]].IsBuffEffected = true;
+                    }
                     CoreBigBlock bigBlock = BigBlockManager.GetBigBlockCovering(nears[j]);
                     if(bigBlock != null)
                     {

@@ -34,7 +34,7 @@ namespace Atlantis
     }
 
     /// <summary>
-    /// The side of a square of cells: Default is one cell.
+    /// The side of a square of cells is the value + 1: Default is one cell.
     /// </summary>
     public enum BlockSize
     {

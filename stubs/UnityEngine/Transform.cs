@@ -64,6 +64,16 @@ namespace UnityEngine
             set { m_localScale = value; }
         }
 
+        public int childCount
+        {
+            get { return m_children.Count; }
+        }
+
+        public Transform GetChild(int index)
+        {
+            return m_children[index];
+        }
+
         internal List<Transform> Children
         {
             get { return m_children; }

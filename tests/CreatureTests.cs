@@ -1,0 +1,168 @@
+using System.Collections.Generic;
+using UnityEngine;
+using CitrusFramework;
+using Atlantis;
+using Atlantis.Core;
+using Xunit;
+
+namespace Atlantis.Tests
+{
+    public class CreatureTests
+    {
+        private static List<Coordinate> FindAll(PuzzlePanScene scene, int id)
+        {
+            List<Coordinate> coords = new List<Coordinate>();
+            foreach(Coordinate coord in scene.Pan.GetAllValidCoords())
+            {
+                if(scene.Pan[coord] != null && scene.Pan[coord].ID == id)
+                {
+                    coords.Add(coord);
+                }
+            }
+            return coords;
+        }
+
+        private static void RunNode(PuzzlePanScene scene, CheckTag tag, float seconds = 3f)
+        {
+            scene.CheckNodes[tag].SetReady(true);
+            TestScene.Step(seconds);
+        }
+
+        [Fact]
+        public void MoleEatsANeighbourThenRecoversAndAnotherAppears()
+        {
+            PuzzlePanScene scene = TestScene.Start(3);
+            CoreBlock mole = scene.Pan[new Coordinate(2, 2)];
+            Debug.Logs.Clear();
+
+            scene.CheckNodes[CheckTag.MoleMove].SetReady(true);
+            TestScene.Step(TestScene.FRAMETIME);
+
+            PuzzleBlockMoleWrapper moleWrapper = (PuzzleBlockMoleWrapper)scene[mole.Coord];
+            Assert.Equal(1, System.Math.Abs(mole.Coord.x - 2) + System.Math.Abs(mole.Coord.y - 2));
+            Assert.Equal("MoleNormal_Eat", moleWrapper.Animator.CurrentState);
+            Assert.Contains("Play sound: Audio_MoleEat", Debug.Logs);
+            TestScene.Step(3f);
+            Assert.Empty(scene.Pan.FindMatches());
+            Assert.All(scene.Pan.GetAllValidCoords(), delegate(Coordinate c) { Assert.NotNull(scene.Pan[c]); });
+
+            RunNode(scene, CheckTag.MoleRecover);
+            Assert.Equal("MoleNormal_Idle", ((PuzzleBlockMoleWrapper)scene[mole.Coord]).Animator.CurrentState);
+            Assert.False(scene.MoleManager.CheckAutoRecover());
+
+            scene.RemoveWrapperAndBlock(mole.Coord);
+            Assert.Single(FindAll(scene, CoreDefine.MOLE));
+            RunNode(scene, CheckTag.MoleAppear, 0.5f);
+            Assert.Equal(2, FindAll(scene, CoreDefine.MOLE).Count);
+            Assert.Equal(1, TestScene.CountChildren(scene.FXManager.FrontRoot.transform, "FX_MoleNormal_Grassappear"));
+            foreach(Coordinate coord in FindAll(scene, CoreDefine.MOLE))
+            {
+                Assert.IsType<PuzzleBlockMoleWrapper>(scene[coord]);
+            }
+        }
+
+        [Fact]
+        public void InfectionSpreadsToANeighbourAndPlaysBothAnimations()
+        {
+            PuzzlePanScene scene = TestScene.Start(3);
+            Coordinate source = new Coordinate(6, 2);
+            Assert.Equal(140077, scene.Pan[source].ID);
+
+            RunNode(scene, CheckTag.InjectCheck);
+
+            Assert.Equal("InfectSource_Infect", scene[source].Animator.CurrentState);
+            List<CoreBlock> infected = scene.Pan.InjectManager.InjectOnePairs[scene.Pan[source]];
+            Coordinate target = infected[0].Coord;
+            Assert.Equal(140077, scene.Pan[target].ID);
+            string direction = target.y == 3 ? "nianyeyou" : target.y == 1 ? "nianyexia" : target.x == 7 ? "nianyeyou" : "nianyezuo";
+            Assert.Equal(direction, scene[target].Animator.CurrentState);
+        }
+
+        [Fact]
+        public void ASourceWithNoNormalNeighbourInfectsNothing()
+        {
+            PuzzlePanScene scene = TestScene.Start(3);
+            Coordinate source = new Coordinate(4, 4);
+            foreach(Coordinate near in scene.Pan.GetValidNearCoords(source))
+            {
+                BlockInitArg arg = new BlockInitArg(scene.Pan);
+                arg.Id = 140070;
+                scene.Pan.PlaceBlock(new CoreBlock(arg), near);
+            }
+
+            scene.Pan.InjectManager.Inject();
+
+            Assert.False(scene.Pan.InjectManager.InjectOnePairs.ContainsKey(scene.Pan[source]));
+        }
+
+        [Fact]
+        public void BatSwapsWithTheBlockAboveAndReadiesElimination()
+        {
+            PuzzlePanScene scene = TestScene.Start(4);
+            scene.Pan.RemoveBlock(new Coordinate(3, 8));
+            Coordinate from = new Coordinate(5, 4);
+            Coordinate above = new Coordinate(5, 5);
+            CoreBlock bat = scene.Pan[from];
+            CoreBlock other = scene.Pan[above];
+
+            scene.CheckNodes[CheckTag.BatMove].SetReady(true);
+            TestScene.Step(0.5f);
+            Assert.Equal("Bat_Move", scene[from].Animator.CurrentState);
+            Assert.Equal(1, TestScene.CountChildren(scene.FXManager.FrontRoot.transform, "FX_Block_Bat_Fly"));
+            TestScene.Step(0.4f);
+
+            Assert.Same(bat, scene.Pan[above]);
+            Assert.Same(other, scene.Pan[from]);
+            Assert.Same(bat, scene[above].Block);
+            Assert.Equal(0, TestScene.CountChildren(scene.FXManager.FrontRoot.transform, "FX_Block_Bat_Fly"));
+            Assert.True(scene.CheckNodes[CheckTag.EliminateCheck].IsReady || !scene.Pan.HasMatch());
+        }
+
+        [Fact]
+        public void BatInTheTopRowFliesOutBreaksTheFenceAndFailsTheLevelUntilMovesAreBought()
+        {
+            PuzzlePanScene scene = TestScene.Start(4);
+            Coordinate top = new Coordinate(3, 8);
+            LevelFailArg failed = null;
+            System.EventHandler<LevelFailArg> handler = delegate(object sender, LevelFailArg arg) { failed = arg; };
+            Singleton<EventSystem>.Instance.LevelFailHandler += handler;
+            try
+            {
+                RunNode(scene, CheckTag.BatMove, 1f);
+
+                Assert.NotNull(failed);
+                Assert.Equal(LevelFailReasonType.BatFly, failed.failReason);
+                Assert.False(CoreDefine.IsBat(scene.Pan[top].ID));
+                Assert.Same(scene.Pan[top], scene[top].Block);
+                Assert.True(scene.BatFenceBreak.activeSelf);
+                Assert.False(scene.BatFenceNormal.activeSelf);
+                foreach(Coordinate near in scene.Pan.GetValidNearCoords(top))
+                {
+                    Assert.NotEqual(scene.Pan[near].MatchType, scene.Pan[top].MatchType);
+                }
+
+                RefreshLimitArg buy = new RefreshLimitArg();
+                buy.BuyAddMove = true;
+                Singleton<EventSystem>.Instance.FireRefreshLimitEvent(this, buy);
+                Assert.True(scene.BatFenceForm.activeSelf);
+                TestScene.Step(2.1f);
+                Assert.True(scene.BatFenceNormal.activeSelf);
+                Assert.False(scene.BatFenceForm.activeSelf);
+            }
+            finally
+            {
+                Singleton<EventSystem>.Instance.LevelFailHandler -= handler;
+                scene.BatManager.UnregisterEvents();
+            }
+        }
+
+        [Fact]
+        public void LevelWithoutBatsHasNoFence()
+        {
+            PuzzlePanScene scene = TestScene.Start(1);
+
+            Assert.Null(scene.BatFenceRoot);
+            Assert.False(scene.CheckNodes.ContainsKey(CheckTag.BatMove) && scene.BatManager.CheckBatMove());
+        }
+    }
+}
