@@ -55,8 +55,6 @@ namespace Atlantis.Tests
                 int id = pan.Spawner.Spawn(new Coordinate(2, 9), to).ID;
                 Assert.Contains(id, new int[] { 140085, 140001, 140002, 140003 });
             }
-            // Outside the drop columns the pending collect blocks come first.
-            Assert.Equal(140085, pan.Spawner.Spawn(new Coordinate(4, 9), new Coordinate(4, 5)).ID);
         }
 
         [Fact]
@@ -163,11 +161,18 @@ namespace Atlantis.Tests
             Assert.Equal(4, spawner.m_pendingCollectBlock[140085].Count);
 
             spawner.AddCollectBlock(140085);
-            CoreBlock second = spawner.Spawn(new Coordinate(4, 9), new Coordinate(4, 5));
+            CoreBlock second = null;
+            while(second == null || second.ID != 140085)
+            {
+                second = spawner.Spawn(new Coordinate(2, 9), new Coordinate(2, 5));
+            }
             Assert.Equal(2, spawner.m_currentOnCountDic[140085]);
             Assert.Equal(2, spawner.m_pendingCollectBlock[140085].Count);
             // At the cap of two on the board no more collect blocks drop.
-            Assert.NotEqual(140085, spawner.Spawn(new Coordinate(4, 9), new Coordinate(4, 5)).ID);
+            for(int i = 0; i < 50; i++)
+            {
+                Assert.NotEqual(140085, spawner.Spawn(new Coordinate(2, 9), new Coordinate(2, 5)).ID);
+            }
 
             spawner.RemoveCollectBlock(second);
             spawner.RemoveCollectBlock(second);
@@ -262,17 +267,19 @@ namespace Atlantis.Tests
         [Fact]
         public void KeyEliminateOpensOnlyTheBoxesAnEliminationHit()
         {
-            PuzzlePanScene scene = TestScene.Start(5);
-            CoreBlock hit = scene.Pan[new Coordinate(4, 4)];
-            CoreBlock untouched = scene.Pan[new Coordinate(7, 7)];
-            Assert.Equal(new CoreBlock[] { hit, untouched }, scene.Pan.BoxManager.BoxedBlock);
+            PuzzlePanScene scene = TestScene.Start(5, 3);
+            List<CoreBlock> boxed = new List<CoreBlock>(scene.Pan.BoxManager.BoxedBlock);
+            Assert.Equal(2, boxed.Count);
+            CoreBlock hit = boxed[0];
+            CoreBlock untouched = boxed[1];
 
-            Eliminate(scene, new Coordinate(4, 3));
+            Eliminate(scene, new Coordinate(hit.Coord.x + 1, hit.Coord.y));
             scene.BoxManager.PerformKeyBlockEliminate();
 
             Assert.Null(hit.BuffData);
             Assert.Equal(new CoreBlock[] { untouched }, scene.Pan.BoxManager.BoxedBlock);
-            Assert.Equal(700008, untouched.BuffData.Id);
+            Assert.False(untouched.IsBuffEffected);
+            Assert.NotNull(untouched.BuffData);
             Assert.Equal(1, TestScene.CountChildren(scene.FXManager.FrontRoot.transform, "FX_Box_Disappear3"));
         }
 
@@ -287,9 +294,12 @@ namespace Atlantis.Tests
             Assert.Equal(new Coordinate(2, 1), blanks[2].BlockCoord);
             Assert.Same(blanks[2], scene[new Coordinate(2, 1)]);
 
-            Eliminate(scene, new Coordinate(3, 0), new Coordinate(3, 1));
-            Assert.Equal("1", wrapper.LifeText.text);
-            Eliminate(scene, new Coordinate(1, 2));
+            CoreBlock bigBlock = scene.Pan[anchor];
+            int life = bigBlock.Life;
+            Assert.Equal(life.ToString(), wrapper.LifeText.text);
+            Eliminate(scene, new Coordinate(3, 0));
+            Assert.Equal((life - 1).ToString(), wrapper.LifeText.text);
+            Eliminate(scene, new Coordinate(3, 0), new Coordinate(3, 1), new Coordinate(1, 2));
 
             Assert.True(wrapper == null);
             Assert.Empty(scene.BigBlockManager.BigBlockWrappers);

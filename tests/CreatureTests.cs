@@ -32,14 +32,15 @@ namespace Atlantis.Tests
         public void MoleEatsANeighbourThenRecoversAndAnotherAppears()
         {
             PuzzlePanScene scene = TestScene.Start(3);
-            CoreBlock mole = scene.Pan[new Coordinate(2, 2)];
+            CoreBlock mole = scene.Pan[FindAll(scene, CoreDefine.MOLE)[0]];
+            Coordinate start = mole.Coord;
             Debug.Logs.Clear();
 
             scene.CheckNodes[CheckTag.MoleMove].SetReady(true);
             TestScene.Step(TestScene.FRAMETIME);
 
             PuzzleBlockMoleWrapper moleWrapper = (PuzzleBlockMoleWrapper)scene[mole.Coord];
-            Assert.Equal(1, System.Math.Abs(mole.Coord.x - 2) + System.Math.Abs(mole.Coord.y - 2));
+            Assert.Equal(1, System.Math.Abs(mole.Coord.x - start.x) + System.Math.Abs(mole.Coord.y - start.y));
             Assert.Equal("MoleNormal_Eat", moleWrapper.Animator.CurrentState);
             Assert.Contains("Play sound: Audio_MoleEat", Debug.Logs);
             TestScene.Step(3f);
@@ -65,8 +66,7 @@ namespace Atlantis.Tests
         public void InfectionSpreadsToANeighbourAndPlaysBothAnimations()
         {
             PuzzlePanScene scene = TestScene.Start(3);
-            Coordinate source = new Coordinate(6, 2);
-            Assert.Equal(140077, scene.Pan[source].ID);
+            Coordinate source = FindAll(scene, 140077)[0];
 
             RunNode(scene, CheckTag.InjectCheck);
 
@@ -74,7 +74,7 @@ namespace Atlantis.Tests
             List<CoreBlock> infected = scene.Pan.InjectManager.InjectOnePairs[scene.Pan[source]];
             Coordinate target = infected[0].Coord;
             Assert.Equal(140077, scene.Pan[target].ID);
-            string direction = target.y == 3 ? "nianyeyou" : target.y == 1 ? "nianyexia" : target.x == 7 ? "nianyeyou" : "nianyezuo";
+            string direction = target.y == source.y + 1 || target.x == source.x + 1 ? "nianyeyou" : target.y == source.y - 1 ? "nianyexia" : "nianyezuo";
             Assert.Equal(direction, scene[target].Animator.CurrentState);
         }
 
@@ -82,7 +82,7 @@ namespace Atlantis.Tests
         public void ASourceWithNoNormalNeighbourInfectsNothing()
         {
             PuzzlePanScene scene = TestScene.Start(3);
-            Coordinate source = new Coordinate(4, 4);
+            Coordinate source = FindAll(scene, 140078)[0];
             foreach(Coordinate near in scene.Pan.GetValidNearCoords(source))
             {
                 BlockInitArg arg = new BlockInitArg(scene.Pan);
@@ -95,12 +95,24 @@ namespace Atlantis.Tests
             Assert.False(scene.Pan.InjectManager.InjectOnePairs.ContainsKey(scene.Pan[source]));
         }
 
+        private static Coordinate PlaceBat(PuzzlePanScene scene, Coordinate coord)
+        {
+            foreach(Coordinate bat in FindAll(scene, 140113))
+            {
+                scene.RemoveWrapperAndBlock(bat);
+            }
+            BlockInitArg arg = new BlockInitArg(scene.Pan);
+            arg.Id = 140113;
+            scene.Pan.PlaceBlock(new CoreBlock(arg), coord);
+            scene.RefreshCoordinate(coord);
+            return coord;
+        }
+
         [Fact]
         public void BatSwapsWithTheBlockAboveAndReadiesElimination()
         {
             PuzzlePanScene scene = TestScene.Start(4);
-            scene.Pan.RemoveBlock(new Coordinate(3, 8));
-            Coordinate from = new Coordinate(5, 4);
+            Coordinate from = PlaceBat(scene, new Coordinate(5, 4));
             Coordinate above = new Coordinate(5, 5);
             CoreBlock bat = scene.Pan[from];
             CoreBlock other = scene.Pan[above];
@@ -114,6 +126,7 @@ namespace Atlantis.Tests
             Assert.Same(bat, scene.Pan[above]);
             Assert.Same(other, scene.Pan[from]);
             Assert.Same(bat, scene[above].Block);
+            Assert.Equal("Bat_Idle", scene[above].Animator.CurrentState);
             Assert.Equal(0, TestScene.CountChildren(scene.FXManager.FrontRoot.transform, "FX_Block_Bat_Fly"));
             Assert.True(scene.CheckNodes[CheckTag.EliminateCheck].IsReady || !scene.Pan.HasMatch());
         }
@@ -122,7 +135,7 @@ namespace Atlantis.Tests
         public void BatInTheTopRowFliesOutBreaksTheFenceAndFailsTheLevelUntilMovesAreBought()
         {
             PuzzlePanScene scene = TestScene.Start(4);
-            Coordinate top = new Coordinate(3, 8);
+            Coordinate top = PlaceBat(scene, new Coordinate(3, 8));
             LevelFailArg failed = null;
             System.EventHandler<LevelFailArg> handler = delegate(object sender, LevelFailArg arg) { failed = arg; };
             Singleton<EventSystem>.Instance.LevelFailHandler += handler;
