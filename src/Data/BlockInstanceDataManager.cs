@@ -3,24 +3,11 @@ using System.Collections.Generic;
 
 namespace Atlantis
 {
-    public class BlockInstanceDataManager
+    public class BlockInstanceDataManager : CitrusFramework.Singleton<BlockInstanceDataManager>
     {
-        private static BlockInstanceDataManager m_instance;
         private Dictionary<int, BlockInstanceData> m_datas = new Dictionary<int, BlockInstanceData>();
 
-        public static BlockInstanceDataManager Instance
-        {
-            get
-            {
-                if(m_instance == null)
-                {
-                    m_instance = new BlockInstanceDataManager();
-                }
-                return m_instance;
-            }
-        }
-
-        private BlockInstanceDataManager()
+        public BlockInstanceDataManager()
         {
             DataTable table = DataTable.Load("Blocks");
             for(int i = 0; i < table.Rows.Count; i++)

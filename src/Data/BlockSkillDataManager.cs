@@ -3,24 +3,11 @@ using System.Collections.Generic;
 
 namespace Atlantis
 {
-    public class BlockSkillDataManager
+    public class BlockSkillDataManager : CitrusFramework.Singleton<BlockSkillDataManager>
     {
-        private static BlockSkillDataManager m_instance;
         private Dictionary<int, BlockSkillData> m_datas = new Dictionary<int, BlockSkillData>();
 
-        public static BlockSkillDataManager Instance
-        {
-            get
-            {
-                if (m_instance == null)
-                {
-                    m_instance = new BlockSkillDataManager();
-                }
-                return m_instance;
-            }
-        }
-
-        private BlockSkillDataManager()
+        public BlockSkillDataManager()
         {
             DataTable table = DataTable.Load("BlockSkills");
             for (int i = 0; i < table.Rows.Count; i++)

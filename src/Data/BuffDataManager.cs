@@ -6,24 +6,11 @@ namespace Atlantis
     /// <summary>
     /// Block buffs from BuildinBlockBuffData; each buff's fx column is an id of BuildinBlockEffectData.
     /// </summary>
-    public class BuffDataManager
+    public class BuffDataManager : CitrusFramework.Singleton<BuffDataManager>
     {
-        private static BuffDataManager m_instance;
         private Dictionary<int, BuffData> m_datas = new Dictionary<int, BuffData>();
 
-        public static BuffDataManager Instance
-        {
-            get
-            {
-                if(m_instance == null)
-                {
-                    m_instance = new BuffDataManager();
-                }
-                return m_instance;
-            }
-        }
-
-        private BuffDataManager()
+        public BuffDataManager()
         {
             DataTable effects = new DataTable(new BuildinBlockEffectData().BlockEffectData);
             // The effect table's headers are Chinese: column 2 is the elimination effect, 3 its time.

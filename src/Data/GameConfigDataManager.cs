@@ -5,21 +5,8 @@ namespace Atlantis
     /// <summary>
     /// Game settings from Resources/GameConfig, a table of key,value rows.
     /// </summary>
-    public class GameConfigDataManager
+    public class GameConfigDataManager : CitrusFramework.Singleton<GameConfigDataManager>
     {
-        private static GameConfigDataManager m_instance;
-
-        public static GameConfigDataManager Instance
-        {
-            get
-            {
-                if(m_instance == null)
-                {
-                    m_instance = new GameConfigDataManager();
-                }
-                return m_instance;
-            }
-        }
 
         /// <summary>
         /// Difficulty relief runs on every this-many-th failure; never 0.
@@ -34,7 +21,7 @@ namespace Atlantis
         /// </summary>
         public int SkillCostBlock;
 
-        private GameConfigDataManager()
+        public GameConfigDataManager()
         {
             Dictionary<string, int> values = new Dictionary<string, int>();
             DataTable table = DataTable.Load("GameConfig");

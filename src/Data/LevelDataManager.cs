@@ -9,24 +9,11 @@ namespace Atlantis
     /// entry: cells are "x:y", weights "id:weight", presets "x:y:id", drop points
     /// "column:id:weight", collect blocks "id:total:max", targets "type:count".
     /// </summary>
-    public class LevelDataManager
+    public class LevelDataManager : CitrusFramework.Singleton<LevelDataManager>
     {
-        private static LevelDataManager m_instance;
         private Dictionary<int, LevelData> m_datas = new Dictionary<int, LevelData>();
 
-        public static LevelDataManager Instance
-        {
-            get
-            {
-                if(m_instance == null)
-                {
-                    m_instance = new LevelDataManager();
-                }
-                return m_instance;
-            }
-        }
-
-        private LevelDataManager()
+        public LevelDataManager()
         {
             DataTable table = DataTable.Load("Levels");
             for(int i = 0; i < table.Rows.Count; i++)

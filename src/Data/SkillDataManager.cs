@@ -3,24 +3,11 @@ using System.Collections.Generic;
 
 namespace Atlantis
 {
-    public class SkillDataManager
+    public class SkillDataManager : CitrusFramework.Singleton<SkillDataManager>
     {
-        private static SkillDataManager m_instance;
         private Dictionary<int, SkillData> m_datas = new Dictionary<int, SkillData>();
 
-        public static SkillDataManager Instance
-        {
-            get
-            {
-                if (m_instance == null)
-                {
-                    m_instance = new SkillDataManager();
-                }
-                return m_instance;
-            }
-        }
-
-        private SkillDataManager()
+        public SkillDataManager()
         {
             DataTable table = DataTable.Load("Skills");
             for (int i = 0; i < table.Rows.Count; i++)
