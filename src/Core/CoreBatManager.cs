@@ -23,16 +23,7 @@ namespace Atlantis.Core
         public bool CheckMove()
         {
             Clear();
-            List<Coordinate> coords = m_pan.GetAllValidCoords();
-            for(int i = 0; i < coords.Count; i++)
-            {
-                CoreBlock block = m_pan[coords[i]];
-                if(block != null && CoreDefine.IsBat(block.ID))
-                {
-                    BatBlocks.Add(block);
-                }
-            }
-
+            BatBlocks = m_pan.FindBlocks(delegate(CoreBlock block) { return CoreDefine.IsBat(block.ID); });
             for(int i = 0; i < BatBlocks.Count; i++)
             {
                 Coordinate from = BatBlocks[i].Coord;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Atlantis.Core
@@ -181,6 +182,24 @@ namespace Atlantis.Core
                 }
             }
             return coords;
+        }
+
+        /// <summary>
+        /// The blocks on the board that match, row by row from the bottom.
+        /// </summary>
+        public List<CoreBlock> FindBlocks(Predicate<CoreBlock> match)
+        {
+            List<CoreBlock> blocks = new List<CoreBlock>();
+            List<Coordinate> coords = GetAllValidCoords();
+            for(int i = 0; i < coords.Count; i++)
+            {
+                CoreBlock block = this[coords[i]];
+                if(block != null && match(block))
+                {
+                    blocks.Add(block);
+                }
+            }
+            return blocks;
         }
 
         public List<Coordinate> GetValidNearCoords(Coordinate coord)

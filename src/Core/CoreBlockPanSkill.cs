@@ -187,17 +187,10 @@ namespace Atlantis.Core
 
         public List<CoreBlock> GetAllUnTriggerEnergyBlock()
         {
-            List<CoreBlock> blocks = new List<CoreBlock>();
-            List<Coordinate> coords = GetAllValidCoords();
-            for (int i = 0; i < coords.Count; i++)
+            return FindBlocks(delegate (CoreBlock block)
             {
-                CoreBlock block = this[coords[i]];
-                if (block != null && CoreDefine.IsEnergy(block.ID) && !m_energyManager.IsTriggered(block))
-                {
-                    blocks.Add(block);
-                }
-            }
-            return blocks;
+                return CoreDefine.IsEnergy(block.ID) && !m_energyManager.IsTriggered(block);
+            });
         }
 
         /// <summary>

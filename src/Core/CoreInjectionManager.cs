@@ -24,16 +24,7 @@ namespace Atlantis.Core
         public bool Inject()
         {
             InjectOnePairs.Clear();
-            List<CoreBlock> sources = new List<CoreBlock>();
-            List<Coordinate> coords = m_pan.GetAllValidCoords();
-            for(int i = 0; i < coords.Count; i++)
-            {
-                CoreBlock block = m_pan[coords[i]];
-                if(block != null && CoreDefine.IsInfectSource(block.ID))
-                {
-                    sources.Add(block);
-                }
-            }
+            List<CoreBlock> sources = m_pan.FindBlocks(delegate(CoreBlock block) { return CoreDefine.IsInfectSource(block.ID); });
 
             for(int i = 0; i < sources.Count; i++)
             {

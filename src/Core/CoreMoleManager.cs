@@ -28,17 +28,7 @@ namespace Atlantis.Core
 
         private List<CoreBlock> GetMoles()
         {
-            List<CoreBlock> moles = new List<CoreBlock>();
-            List<Coordinate> coords = m_pan.GetAllValidCoords();
-            for(int i = 0; i < coords.Count; i++)
-            {
-                CoreBlock block = m_pan[coords[i]];
-                if(block != null && CoreDefine.IsMole(block.ID))
-                {
-                    moles.Add(block);
-                }
-            }
-            return moles;
+            return m_pan.FindBlocks(delegate(CoreBlock block) { return CoreDefine.IsMole(block.ID); });
         }
 
         private List<Coordinate> GetNormalCoords(List<Coordinate> coords)
