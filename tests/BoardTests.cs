@@ -33,6 +33,36 @@ namespace Atlantis.Tests
         }
 
         [Fact]
+        public void ASwapThatMakesARunEndsTheRoundAndOtherSwapsAreRefused()
+        {
+            PuzzlePanScene scene = TestScene.Start(3);
+            TestScene.PaintKnownSwap(scene);
+            List<Coordinate> coords = scene.Pan.GetAllValidCoords();
+            List<CoreBlock> before = coords.ConvertAll(delegate(Coordinate c) { return scene.Pan[c]; });
+            int infected = scene.Pan.FindBlocks(delegate(CoreBlock b) { return CoreDefine.IsInfectSource(b.ID); }).Count;
+
+            Assert.False(scene.SwitchBlock(new Coordinate(0, 8), new Coordinate(1, 8)));
+            Assert.False(scene.SwitchBlock(new Coordinate(2, 8), new Coordinate(4, 8)));
+            for(int i = 0; i < coords.Count; i++)
+            {
+                Assert.Same(before[i], scene.Pan[coords[i]]);
+                Assert.Same(before[i], scene[coords[i]].Block);
+            }
+            Assert.False(scene.BlockSwitched);
+
+            List<CoreBlock> run = new List<CoreBlock> { before[coords.IndexOf(new Coordinate(0, 8))], before[coords.IndexOf(new Coordinate(1, 8))], before[coords.IndexOf(new Coordinate(3, 8))] };
+            Assert.True(scene.SwitchBlock(new Coordinate(2, 8), new Coordinate(3, 8)));
+            Assert.True(scene.BlockSwitched);
+            TestScene.Step(3f);
+
+            Assert.All(coords, delegate(Coordinate c) { Assert.DoesNotContain(scene.Pan[c], run); });
+            Assert.All(coords, delegate(Coordinate c) { Assert.Same(scene.Pan[c], scene[c].Block); });
+            Assert.Empty(scene.Pan.FindMatches());
+            Assert.False(scene.BlockSwitched);
+            Assert.True(scene.Pan.FindBlocks(delegate(CoreBlock b) { return CoreDefine.IsInfectSource(b.ID); }).Count > infected);
+        }
+
+        [Fact]
         public void ScriptedUpBufferFallsInOrderAboveTheBoard()
         {
             CoreBlockPan pan = NewPan(2);
@@ -255,12 +285,13 @@ namespace Atlantis.Tests
         }
 
         /// <summary>
-        /// Removes the blocks at the cells through the board's eliminate check.
+        /// Removes the blocks at the cells, handed to the board as a skill hands them, with the run
+        /// of a player's known swap in the top-left corner.
         /// </summary>
         private static void Eliminate(PuzzlePanScene scene, params Coordinate[] coords)
         {
             scene.Pan.AddMatchedUnit(new CoreMatchListUnit(new List<Coordinate>(coords), TriggerType.Skill, BlockProperType.None, coords[0]));
-            scene.CheckNodes[CheckTag.EliminateCheck].SetReady(true);
+            TestScene.Swap(scene);
             TestScene.Step(2f);
         }
 

@@ -22,12 +22,6 @@ namespace Atlantis.Tests
             return coords;
         }
 
-        private static void RunNode(PuzzlePanScene scene, CheckTag tag, float seconds = 3f)
-        {
-            scene.CheckNodes[tag].SetReady(true);
-            TestScene.Step(seconds);
-        }
-
         [Fact]
         public void MoleEatsANeighbourThenRecoversAndAnotherAppears()
         {
@@ -36,8 +30,8 @@ namespace Atlantis.Tests
             Coordinate start = mole.Coord;
             Debug.Logs.Clear();
 
-            scene.CheckNodes[CheckTag.MoleMove].SetReady(true);
-            TestScene.Step(TestScene.FRAMETIME);
+            TestScene.Swap(scene);
+            TestScene.StepUntil(delegate { return mole.Coord != start; });
 
             PuzzleBlockMoleWrapper moleWrapper = (PuzzleBlockMoleWrapper)scene[mole.Coord];
             Assert.Equal(1, System.Math.Abs(mole.Coord.x - start.x) + System.Math.Abs(mole.Coord.y - start.y));
@@ -46,16 +40,15 @@ namespace Atlantis.Tests
             TestScene.Step(3f);
             Assert.Empty(scene.Pan.FindMatches());
             Assert.All(scene.Pan.GetAllValidCoords(), delegate(Coordinate c) { Assert.NotNull(scene.Pan[c]); });
-
-            RunNode(scene, CheckTag.MoleRecover);
             Assert.Equal("MoleNormal_Idle", ((PuzzleBlockMoleWrapper)scene[mole.Coord]).Animator.CurrentState);
             Assert.False(scene.MoleManager.CheckAutoRecover());
 
             scene.RemoveWrapperAndBlock(mole.Coord);
             Assert.Single(FindAll(scene, CoreDefine.MOLE));
-            RunNode(scene, CheckTag.MoleAppear, 0.5f);
-            Assert.Equal(2, FindAll(scene, CoreDefine.MOLE).Count);
+            TestScene.Swap(scene);
+            TestScene.StepUntil(delegate { return FindAll(scene, CoreDefine.MOLE).Count == 2; });
             Assert.Equal(1, TestScene.CountChildren(scene.FXManager.FrontRoot.transform, "FX_MoleNormal_Grassappear"));
+            TestScene.Step(0.5f);
             foreach(Coordinate coord in FindAll(scene, CoreDefine.MOLE))
             {
                 Assert.IsType<PuzzleBlockMoleWrapper>(scene[coord]);
@@ -66,15 +59,15 @@ namespace Atlantis.Tests
         public void InfectionSpreadsToANeighbourAndPlaysBothAnimations()
         {
             PuzzlePanScene scene = TestScene.Start(3);
-            Coordinate source = FindAll(scene, 140077)[0];
+            CoreBlock source = scene.Pan[FindAll(scene, 140077)[0]];
 
-            RunNode(scene, CheckTag.InjectCheck);
+            TestScene.Swap(scene);
+            TestScene.StepUntil(delegate { return scene.Pan.InjectManager.InjectOnePairs.ContainsKey(source); });
 
-            Assert.Equal("InfectSource_Infect", scene[source].Animator.CurrentState);
-            List<CoreBlock> infected = scene.Pan.InjectManager.InjectOnePairs[scene.Pan[source]];
-            Coordinate target = infected[0].Coord;
+            Assert.Equal("InfectSource_Infect", scene[source.Coord].Animator.CurrentState);
+            Coordinate target = scene.Pan.InjectManager.InjectOnePairs[source][0].Coord;
             Assert.Equal(140077, scene.Pan[target].ID);
-            string direction = target.y == source.y + 1 || target.x == source.x + 1 ? "nianyeyou" : target.y == source.y - 1 ? "nianyexia" : "nianyezuo";
+            string direction = target.y == source.Coord.y + 1 || target.x == source.Coord.x + 1 ? "nianyeyou" : target.y == source.Coord.y - 1 ? "nianyexia" : "nianyezuo";
             Assert.Equal(direction, scene[target].Animator.CurrentState);
         }
 
@@ -117,11 +110,10 @@ namespace Atlantis.Tests
             CoreBlock bat = scene.Pan[from];
             CoreBlock other = scene.Pan[above];
 
-            scene.CheckNodes[CheckTag.BatMove].SetReady(true);
-            TestScene.Step(0.5f);
-            Assert.Equal("Bat_Move", scene[from].Animator.CurrentState);
+            TestScene.Swap(scene);
+            TestScene.StepUntil(delegate { return scene[from].Animator.CurrentState == "Bat_Move"; });
             Assert.Equal(1, TestScene.CountChildren(scene.FXManager.FrontRoot.transform, "FX_Block_Bat_Fly"));
-            TestScene.Step(0.4f);
+            TestScene.Step(0.9f);
 
             Assert.Same(bat, scene.Pan[above]);
             Assert.Same(other, scene.Pan[from]);
@@ -135,13 +127,14 @@ namespace Atlantis.Tests
         public void BatInTheTopRowFliesOutBreaksTheFenceAndFailsTheLevelUntilMovesAreBought()
         {
             PuzzlePanScene scene = TestScene.Start(4);
-            Coordinate top = PlaceBat(scene, new Coordinate(3, 8));
+            Coordinate top = PlaceBat(scene, new Coordinate(7, 8));
             LevelFailArg failed = null;
             System.EventHandler<LevelFailArg> handler = delegate(object sender, LevelFailArg arg) { failed = arg; };
             Singleton<EventSystem>.Instance.LevelFailHandler += handler;
             try
             {
-                RunNode(scene, CheckTag.BatMove, 1f);
+                TestScene.Swap(scene);
+                TestScene.Step(3f);
 
                 Assert.NotNull(failed);
                 Assert.Equal(LevelFailReasonType.BatFly, failed.failReason);

@@ -21,14 +21,13 @@ public class SkillTests
         return arg;
     }
 
-    // Loads the skills, readies the skill check and lets it and its tweens play out.
+    // Loads the skills as the battle side does and lets the scene play them and their tweens.
     private static void Perform(PuzzlePanScene scene, params SkillToPanEventArg[] args)
     {
         foreach (SkillToPanEventArg arg in args)
         {
             scene.SkillManager.LoadSkill(arg);
         }
-        scene.CheckNodes[CheckTag.SkillCheck].SetReady(true);
         TestScene.Step(1.5f);
     }
 
@@ -171,12 +170,12 @@ public class SkillTests
         List<CoreBlock> obstacles = Blocks(scene, scene.Pan.GetAllObstacleCoords());
         Assert.Equal(4, obstacles.Count);
 
+        TestScene.Swap(scene);
         Perform(scene, Cast(1008, CharacterGroup.Mate));
         Assert.True(scene.CheckNodes[CheckTag.SkillCheck].IsRunning);
         Assert.All(obstacles, b => Assert.True(OnBoard(scene, b)));
 
         scene.SkillManager.FinishPlaySkill();
-        scene.CheckNodes[CheckTag.EliminateCheck].SetReady(true);
         TestScene.Step(3f);
 
         Assert.All(obstacles, b => Assert.False(OnBoard(scene, b)));
@@ -186,12 +185,12 @@ public class SkillTests
     public void EliminateByCentresRemovesOneCentresSquare()
     {
         PuzzlePanScene scene = TestScene.Start(1);
+
+        TestScene.Swap(scene);
+        Perform(scene, Cast(1009, CharacterGroup.Mate));
         List<CoreBlock> first = Blocks(scene, Square(4, 4));
         List<CoreBlock> second = Blocks(scene, Square(1, 7));
-
-        Perform(scene, Cast(1009, CharacterGroup.Mate));
         scene.SkillManager.FinishPlaySkill();
-        scene.CheckNodes[CheckTag.EliminateCheck].SetReady(true);
         TestScene.Step(3f);
 
         Assert.True(first.TrueForAll(b => !OnBoard(scene, b)) || second.TrueForAll(b => !OnBoard(scene, b)));
@@ -230,11 +229,13 @@ public class SkillTests
         Assert.Equal(20, scene.Pan.SkillSpawner.SkillCost);
         Assert.Contains("Error: Error to convert blocktype !", UnityEngine.Debug.Logs);
 
-        scene.SkillManager.RoundEnd();
+        TestScene.Swap(scene);
+        TestScene.Step(3f);
         Assert.Equal(GameConfigDataManager.Instance.SkillCostBlock, scene.Pan.SkillSpawner.SkillCost);
         Assert.Equal(25, counter.GetBlockScore(MatchType.Red));
 
-        scene.SkillManager.RoundEnd();
+        TestScene.Swap(scene);
+        TestScene.Step(3f);
         Assert.Equal(CoreCounter.BLOCKSCORE, counter.GetBlockScore(MatchType.Red));
         Assert.Equal(CoreCounter.BLOCKSCORE, counter.GetBlockScore(MatchType.Green));
     }

@@ -16,6 +16,7 @@ namespace Atlantis.Core
     {
         public const float FALLTIME = 0.2f;
         public const float FLASHTIME = 0.3f;
+        public const float SWITCHTIME = 0.15f;
 
         public CoreBlockPan Pan;
         public LevelData CurrentLevelData;
@@ -27,7 +28,7 @@ namespace Atlantis.Core
         public GameObject BatFenceNormal;
         public GameObject BatFenceBreak;
         public GameObject BatFenceForm;
-        // Set while the player's swap is still pending; the input code outside the scene owns it.
+        // Set by the player's swap (SwitchBlock) until the round ends.
         public bool BlockSwitched;
         public Dictionary<CheckTag, CheckNode> CheckNodes = new Dictionary<CheckTag, CheckNode>();
         // Collect-target tiles turned into another kind, per tile id.
@@ -106,6 +107,10 @@ namespace Atlantis.Core
             CheckNodes[CheckTag.FallCheck].SetReady(true);
         }
 
+        /// <summary>
+        /// When the loop is idle, waiting skills are played first; then a pending swap ends the
+        /// round.
+        /// </summary>
         private void Update()
         {
             foreach(CheckNode node in CheckNodes.Values)
@@ -116,6 +121,15 @@ namespace Atlantis.Core
                 }
             }
 
+            if(IsIdle() && SkillManager.CheckSkill())
+            {
+                CheckNodes[CheckTag.SkillCheck].SetReady(true);
+            }
+            else if(IsIdle() && BlockSwitched)
+            {
+                EndRound();
+            }
+
             foreach(CheckTag tag in Enum.GetValues(typeof(CheckTag)))
             {
                 if(CheckNodes.ContainsKey(tag) && CheckNodes[tag].IsReady)
@@ -124,6 +138,72 @@ namespace Atlantis.Core
                     return;
                 }
             }
+        }
+
+        private bool IsIdle()
+        {
+            foreach(CheckNode node in CheckNodes.Values)
+            {
+                if(node.IsReady || node.IsRunning)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The round's end: the skills' timed effects count down and the round nodes are readied.
+        /// </summary>
+        private void EndRound()
+        {
+            BlockSwitched = false;
+            SkillManager.RoundEnd();
+            for(CheckTag tag = CheckTag.InjectCheck; tag <= CheckTag.BatMove; tag++)
+            {
+                CheckNodes[tag].SetReady(true);
+            }
+        }
+
+        /// <summary>
+        /// The player's move, called by the host's input: taken while the loop is idle, for two
+        /// neighbouring matchable blocks, when the swap makes a run.
+        /// </summary>
+        public bool SwitchBlock(Coordinate from, Coordinate to)
+        {
+            if(!IsIdle() || !Pan.GetValidNearCoords(from).Contains(to) || Pan[from] == null || Pan[to] == null
+                || !CoreDefine.IsMatchable(Pan[from].ID) || !CoreDefine.IsMatchable(Pan[to].ID))
+            {
+                return false;
+            }
+
+            SwapBlocks(from, to);
+            if(Pan.FindMatches().Count == 0)
+            {
+                SwapBlocks(from, to);
+                return false;
+            }
+
+            PuzzleBlockWrapper wrapper = this[from];
+            MoveWrapper(this[to], to, from, SWITCHTIME);
+            MoveWrapper(wrapper, from, to, SWITCHTIME);
+            BlockSwitched = true;
+            CheckNodes[CheckTag.EliminateCheck].SetReady(true);
+            return true;
+        }
+
+        private void SwapBlocks(Coordinate a, Coordinate b)
+        {
+            CoreBlock block = Pan[a];
+            Pan.PlaceBlock(Pan[b], a);
+            Pan.PlaceBlock(block, b);
+        }
+
+        private Tweener MoveWrapper(PuzzleBlockWrapper wrapper, Coordinate from, Coordinate to, float time)
+        {
+            PlaceWrapper(wrapper, to);
+            wrapper.transform.localPosition = CoreUtility.CoordinateToPosition(from);
+            return wrapper.transform.DOLocalMove(CoreUtility.CoordinateToPosition(to), time);
         }
 
         private void AddCheckNode(CheckTag tag, Func<bool> condition, Action<CheckNode> action)

@@ -1,10 +1,11 @@
-// Stand-in for Unity's UnityEngine.Random: the engine's random numbers, reseeded by InitState.
+// Stand-in for Unity's UnityEngine.Random: the engine's random numbers, reseeded by InitState. It starts from a
+// fixed seed, so that a run can be repeated.
 
 namespace UnityEngine
 {
     public static class Random
     {
-        private static System.Random m_random = new System.Random();
+        private static System.Random m_random = new System.Random(0);
 
         public static void InitState(int seed)
         {
