@@ -292,26 +292,41 @@ namespace Atlantis.Tests
         {
             scene.Pan.AddMatchedUnit(new CoreMatchListUnit(new List<Coordinate>(coords), TriggerType.Skill, BlockProperType.None, coords[0]));
             TestScene.Swap(scene);
-            TestScene.Step(2f);
         }
 
         [Fact]
         public void KeyEliminateOpensOnlyTheBoxesAnEliminationHit()
         {
-            PuzzlePanScene scene = TestScene.Start(5, 3);
+            PuzzlePanScene scene = TestScene.Start(5, 8);
             List<CoreBlock> boxed = new List<CoreBlock>(scene.Pan.BoxManager.BoxedBlock);
             Assert.Equal(2, boxed.Count);
             CoreBlock hit = boxed[0];
             CoreBlock untouched = boxed[1];
 
             Eliminate(scene, new Coordinate(hit.Coord.x + 1, hit.Coord.y));
-            scene.BoxManager.PerformKeyBlockEliminate();
+            TestScene.StepUntil(delegate { return hit.BuffData == null; });
 
             Assert.Null(hit.BuffData);
             Assert.Equal(new CoreBlock[] { untouched }, scene.Pan.BoxManager.BoxedBlock);
             Assert.False(untouched.IsBuffEffected);
             Assert.NotNull(untouched.BuffData);
             Assert.Equal(1, TestScene.CountChildren(scene.FXManager.FrontRoot.transform, "FX_Box_Disappear3"));
+        }
+
+        [Fact]
+        public void ABlockFallingFromABoardCellKeepsItsWrapper()
+        {
+            PuzzlePanScene scene = TestScene.Start(1);
+            PuzzleBlockWrapper wrapper = scene[new Coordinate(4, 5)];
+            CoreBlock block = wrapper.Block;
+            wrapper.Animator.Play("Test_State");
+
+            Eliminate(scene, new Coordinate(4, 4));
+            TestScene.Step(2f);
+
+            Assert.Same(block, scene.Pan[new Coordinate(4, 4)]);
+            Assert.Same(wrapper, scene[new Coordinate(4, 4)]);
+            Assert.Equal("Test_State", wrapper.Animator.CurrentState);
         }
 
         [Fact]
@@ -329,8 +344,10 @@ namespace Atlantis.Tests
             int life = bigBlock.Life;
             Assert.Equal(life.ToString(), wrapper.LifeText.text);
             Eliminate(scene, new Coordinate(3, 0));
+            TestScene.Step(2f);
             Assert.Equal((life - 1).ToString(), wrapper.LifeText.text);
             Eliminate(scene, new Coordinate(3, 0), new Coordinate(3, 1), new Coordinate(1, 2));
+            TestScene.Step(2f);
 
             Assert.True(wrapper == null);
             Assert.Empty(scene.BigBlockManager.BigBlockWrappers);

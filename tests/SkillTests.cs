@@ -250,6 +250,7 @@ public class SkillTests
         Perform(scene, Cast(1012, CharacterGroup.Mate));
 
         Assert.Equal(life + 2, bigBlock.Life);
+        Assert.Equal((life + 2).ToString(), scene.BigBlockManager.GetBigBlockWrapperByCoord(bigBlock.Coord).LifeText.text);
     }
 
     [Fact]

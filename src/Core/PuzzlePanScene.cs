@@ -68,10 +68,10 @@ namespace Atlantis.Core
             ExtraRoot = CreateChild("ExtraRoot");
             CreateBatFence();
 
+            BigBlockManager = new PuzzleBigBlockManager(this);
             List<Coordinate> coords = Pan.GetAllValidCoords();
             for(int i = 0; i < coords.Count; i++)
             {
-                RefreshPanBlock(coords[i]);
                 RefreshCoordinate(coords[i]);
             }
 
@@ -81,7 +81,6 @@ namespace Atlantis.Core
             DropPointManager = new PuzzleDropPointManager(this);
             InjectManager = new PuzzleInjectManager(this);
             MoleManager = new PuzzleMoleManager(this);
-            BigBlockManager = new PuzzleBigBlockManager(this);
             foreach(CoreBigBlock bigBlock in Pan.BigBlockManager.BigBlocks.Keys)
             {
                 BigBlockManager.AddWrapper(bigBlock.Coord);
@@ -239,24 +238,40 @@ namespace Atlantis.Core
 
         /// <summary>
         /// Moves each fallen or spawned wrapper from where its block came from to its cell, and
-        /// readies the eliminate check when all have landed.
+        /// readies the eliminate check when all have landed. A block that falls from a board cell
+        /// keeps its wrapper; spawned blocks get new ones.
         /// </summary>
         private void PerformFall(CheckNode node)
         {
             List<KeyValuePair<CoreBlock, Coordinate>> moves = Pan.Fall();
+            List<PuzzleBlockWrapper> fallen = new List<PuzzleBlockWrapper>();
+            for(int i = 0; i < moves.Count; i++)
+            {
+                fallen.Add(this[moves[i].Value]);
+            }
             Sequence sequence = DOTween.Sequence();
             for(int i = 0; i < moves.Count; i++)
             {
                 Coordinate to = moves[i].Key.Coord;
                 Coordinate from = moves[i].Value;
-                if(!Pan.IsValidCoord(from))
+                if(fallen[i] == null)
                 {
                     DropPointManager.DoDropPointAni(from);
+                    RefreshCoordinate(to);
+                    fallen[i] = this[to];
                 }
-                RefreshCoordinate(to);
-                Transform wrapper = this[to].transform;
-                wrapper.localPosition = CoreUtility.CoordinateToPosition(from);
-                sequence.Insert(0f, wrapper.DOLocalMove(CoreUtility.CoordinateToPosition(to), FALLTIME));
+                else
+                {
+                    if(this[to] != null && !fallen.Contains(this[to]))
+                    {
+                        Destroy(this[to].gameObject);
+                    }
+                    if(this[from] == fallen[i])
+                    {
+                        m_wrappers[from.x, from.y] = null;
+                    }
+                }
+                sequence.Insert(0f, MoveWrapper(fallen[i], from, to, FALLTIME));
             }
             for(int i = 0; i < moves.Count; i++)
             {
@@ -276,6 +291,7 @@ namespace Atlantis.Core
         private void PerformEliminate(CheckNode node)
         {
             List<Coordinate> removed = Pan.Eliminate();
+            BoxManager.PerformKeyBlockEliminate();
             for(int i = 0; i < Pan.DestroyedBigBlocks.Count; i++)
             {
                 BigBlockManager.RemoveWrapper(Pan.DestroyedBigBlocks[i]);
@@ -308,7 +324,8 @@ namespace Atlantis.Core
 
         /// <summary>
         /// Replaces the cell's wrapper with a new one for the block there: mole, bat or blank
-        /// (for big blocks and the cells they cover) by the block's kind, plain otherwise.
+        /// (for big blocks and the cells they cover) by the block's kind, plain otherwise. The
+        /// cell's tile is redrawn too, and a big block's anchor its life.
         /// </summary>
         public void RefreshCoordinate(Coordinate coord)
         {
@@ -343,6 +360,11 @@ namespace Atlantis.Core
             }
             wrapper.Init(this, block);
             m_wrappers[coord.x, coord.y] = wrapper;
+            RefreshPanBlock(coord);
+            if(block is CoreBigBlock)
+            {
+                BigBlockManager.Refresh(coord);
+            }
         }
 
         public void RefreshBlock(Coordinate coord)
@@ -351,12 +373,15 @@ namespace Atlantis.Core
         }
 
         /// <summary>
-        /// Shows the cell's tile under the blocks, named after the tile's data.
+        /// Shows the cell's tile under the blocks, named after the tile's data. A tile that turns
+        /// into juice plays the juice's appear effect.
         /// </summary>
         public void RefreshPanBlock(Coordinate coord)
         {
+            string oldName = null;
             if(m_panBlocks[coord.x, coord.y] != null)
             {
+                oldName = m_panBlocks[coord.x, coord.y].GetComponent<Image>().sprite.name;
                 Destroy(m_panBlocks[coord.x, coord.y]);
                 m_panBlocks[coord.x, coord.y] = null;
             }
@@ -364,11 +389,16 @@ namespace Atlantis.Core
             CorePanBlock panBlock = Pan.PanBlockArray[coord.x, coord.y];
             if(panBlock != null)
             {
+                string name = BlockInstanceDataManager.Instance.GetData(panBlock.ID).Name;
                 GameObject go = new GameObject("PanBlock_" + coord.x + "_" + coord.y);
                 go.transform.parent = FXManager.BackRoot.transform;
                 go.transform.localPosition = CoordinateToFXPostion(coord);
-                go.AddComponent<Image>().sprite = SpriteUtility.GetSprite(BlockInstanceDataManager.Instance.GetData(panBlock.ID).Name);
+                go.AddComponent<Image>().sprite = SpriteUtility.GetSprite(name);
                 m_panBlocks[coord.x, coord.y] = go;
+                if(CoreDefine.IsJuice(panBlock.ID) && oldName != null && oldName != name)
+                {
+                    JuiceManager.PlayJuiceAppearFx(coord);
+                }
             }
         }
 

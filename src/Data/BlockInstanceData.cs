@@ -18,6 +18,10 @@ namespace Atlantis
         /// A big block's life; 0 for other blocks.
         /// </summary>
         public int Life;
+        /// <summary>
+        /// The sprites BuildinBlockCacheData lists for the kind; empty for most kinds.
+        /// </summary>
+        public string[] CacheSprites = new string[0];
 
         /// <summary>
         /// The MatchData is copied too, so changing this copy leaves the other untouched.
@@ -32,6 +36,7 @@ namespace Atlantis
             AddArg = other.AddArg;
             Size = other.Size;
             Life = other.Life;
+            CacheSprites = other.CacheSprites;
         }
     }
 }

@@ -10,6 +10,7 @@ namespace Atlantis
         public BlockInstanceDataManager()
         {
             DataTable table = DataTable.Load("Blocks");
+            DataTable cache = new DataTable(new BuildinBlockCacheData().BlockCacheData);
             for(int i = 0; i < table.Rows.Count; i++)
             {
                 DataRow row = table.Rows[i];
@@ -21,6 +22,11 @@ namespace Atlantis
                 data.MatchData.MatchType = match.Length == 0 ? MatchType.None : (MatchType)Enum.Parse(typeof(MatchType), match);
                 data.Size = row.GetInt("size");
                 data.Life = row.GetInt("life");
+                DataRow cacheRow = cache.GetRow(data.Id);
+                if(cacheRow != null && cacheRow["CacheSprite"].Length > 0)
+                {
+                    data.CacheSprites = cacheRow["CacheSprite"].Split('|');
+                }
                 m_datas[data.Id] = data;
             }
         }

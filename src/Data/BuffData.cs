@@ -6,6 +6,7 @@ namespace Atlantis
     public class BuffData
     {
         public int Id;
+        public string Name;
         public EffectData EffectData;
     }
 }

@@ -23,6 +23,7 @@ namespace Atlantis
                 DataRow row = buffs.Rows[i];
                 BuffData data = new BuffData();
                 data.Id = row.GetInt("id");
+                data.Name = row["name"];
 
                 DataRow effectRow = effects.GetRow(row.GetInt("fx"));
                 if(effectRow != null)
