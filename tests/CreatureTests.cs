@@ -88,25 +88,29 @@ namespace Atlantis.Tests
             Assert.False(scene.Pan.InjectManager.InjectOnePairs.ContainsKey(scene.Pan[source]));
         }
 
-        private static Coordinate PlaceBat(PuzzlePanScene scene, Coordinate coord)
+        private static void PlaceBats(PuzzlePanScene scene, params Coordinate[] coords)
         {
             foreach(Coordinate bat in FindAll(scene, 140113))
             {
                 scene.RemoveWrapperAndBlock(bat);
             }
-            BlockInitArg arg = new BlockInitArg(scene.Pan);
-            arg.Id = 140113;
-            scene.Pan.PlaceBlock(new CoreBlock(arg), coord);
-            scene.RefreshCoordinate(coord);
-            return coord;
+            foreach(Coordinate coord in coords)
+            {
+                TestScene.Paint(scene, coord, 140113);
+            }
         }
 
         [Fact]
         public void BatSwapsWithTheBlockAboveAndReadiesElimination()
         {
             PuzzlePanScene scene = TestScene.Start(4);
-            Coordinate from = PlaceBat(scene, new Coordinate(5, 4));
+            BlockInitArg bigBlock = new BlockInitArg(scene.Pan);
+            bigBlock.Id = 150001;
+            bigBlock.Coord = new Coordinate(6, 5);
+            scene.Pan.BigBlockManager.AddBigBlock(bigBlock);
+            Coordinate from = new Coordinate(5, 4);
             Coordinate above = new Coordinate(5, 5);
+            PlaceBats(scene, from, new Coordinate(6, 4), new Coordinate(7, 4));
             CoreBlock bat = scene.Pan[from];
             CoreBlock other = scene.Pan[above];
 
@@ -117,6 +121,7 @@ namespace Atlantis.Tests
 
             Assert.Same(bat, scene.Pan[above]);
             Assert.Same(other, scene.Pan[from]);
+            Assert.True(CoreDefine.IsBat(scene.Pan[new Coordinate(6, 4)].ID) && CoreDefine.IsBat(scene.Pan[new Coordinate(7, 4)].ID));
             Assert.Same(bat, scene[above].Block);
             Assert.Equal("Bat_Idle", scene[above].Animator.CurrentState);
             Assert.Equal(0, TestScene.CountChildren(scene.FXManager.FrontRoot.transform, "FX_Block_Bat_Fly"));
@@ -127,7 +132,8 @@ namespace Atlantis.Tests
         public void BatInTheTopRowFliesOutBreaksTheFenceAndFailsTheLevelUntilMovesAreBought()
         {
             PuzzlePanScene scene = TestScene.Start(4);
-            Coordinate top = PlaceBat(scene, new Coordinate(7, 8));
+            Coordinate top = new Coordinate(7, 8);
+            PlaceBats(scene, top);
             LevelFailArg failed = null;
             System.EventHandler<LevelFailArg> handler = delegate(object sender, LevelFailArg arg) { failed = arg; };
             Singleton<EventSystem>.Instance.LevelFailHandler += handler;
@@ -154,11 +160,15 @@ namespace Atlantis.Tests
                 TestScene.Step(2.1f);
                 Assert.True(scene.BatFenceNormal.activeSelf);
                 Assert.False(scene.BatFenceForm.activeSelf);
+
+                UnityEngine.Object.Destroy(scene.gameObject);
+                Singleton<EventSystem>.Instance.FireRefreshLimitEvent(this, buy);
+                Assert.False(scene.BatFenceForm.activeSelf);
             }
             finally
             {
                 Singleton<EventSystem>.Instance.LevelFailHandler -= handler;
-                scene.BatManager.UnregisterEvents();
+                UnityEngine.Object.Destroy(scene.gameObject);
             }
         }
 

@@ -149,6 +149,18 @@ public class SkillTests
     }
 
     [Fact]
+    public void RowSkillTurnsAsManyTopRowCellsAsItAsksFor()
+    {
+        PuzzlePanScene scene = TestScene.Start(1);
+
+        Perform(scene, Cast(1014, CharacterGroup.Mate));
+
+        List<Coordinate> turned = Cells(scene, b => b.ID == PURPLE);
+        Assert.Equal(3, turned.Count);
+        Assert.All(turned, c => Assert.Equal(8, c.y));
+    }
+
+    [Fact]
     public void TelegraphedSkillHitsTheMarkedCellsLeftOnBoard()
     {
         PuzzlePanScene scene = TestScene.Start(1);

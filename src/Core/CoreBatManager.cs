@@ -3,8 +3,8 @@ using System.Collections.Generic;
 namespace Atlantis.Core
 {
     /// <summary>
-    /// Each round a bat swaps with the block above it; a bat in its column's top cell flies out
-    /// of the board instead.
+    /// Each round a bat swaps with the block above it, unless that is a big block or a cell it
+    /// covers; a bat in its column's top cell flies out of the board instead.
     /// </summary>
     public class CoreBatManager
     {
@@ -32,7 +32,8 @@ namespace Atlantis.Core
                 {
                     FliedCoords.Add(from);
                 }
-                else if(m_pan[above] != null && !MovedPairs.ContainsKey(above) && !MovedPairs.ContainsKey(from))
+                else if(m_pan[above] != null && !(m_pan[above] is CoreBigBlock) && !(m_pan[above] is CoreBlankBlock)
+                    && !MovedPairs.ContainsKey(above) && !MovedPairs.ContainsKey(from))
                 {
                     MovedPairs[above] = from;
                     MovedPairs[from] = above;

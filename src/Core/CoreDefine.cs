@@ -200,14 +200,6 @@ namespace Atlantis.Core
         }
 
         /// <summary>
-        /// The cells a big block covers besides its anchor.
-        /// </summary>
-        public static bool IsBlank(int id)
-        {
-            return id == BLANK;
-        }
-
-        /// <summary>
         /// The steamer, which may carry the bun buff.
         /// </summary>
         public static bool IsCloud(int id)

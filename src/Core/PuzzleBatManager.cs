@@ -155,15 +155,14 @@ namespace Atlantis.Core
 
             fromWrapper.SetFly();
 
-            // Fade runs for the last 20% of the flight: wait = 0.32 s, fade = 0.08 s. The fade is
-            // inserted at time `fade`, not `wait`, so it starts at 0.08 s.
+            // Fade runs for the last 20% of the flight: wait = 0.32 s, fade = 0.08 s.
             float wait = 0.8f * m_flyTime;
             float fade = (m_flyTime - wait);
             Sequence sequence = DOTween.Sequence();
             Tween flySequence = fromWrapper.transform.DOLocalMove(new Vector3(from.x, from.y), m_flyTime).SetEase(Ease.Linear);
             sequence.Insert(0f, flySequence);
             Tween fadeSequence = fromWrapper.Image.DOFade(0.1f, fade);
-            sequence.Insert(fade, fadeSequence);
+            sequence.Insert(wait, fadeSequence);
             sequence.OnComplete(delegate
             {
                 // Colour is restored before removal because the wrapper may be reused with its

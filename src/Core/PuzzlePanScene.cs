@@ -106,6 +106,11 @@ namespace Atlantis.Core
             CheckNodes[CheckTag.FallCheck].SetReady(true);
         }
 
+        private void OnDestroy()
+        {
+            BatManager.UnregisterEvents();
+        }
+
         /// <summary>
         /// When the loop is idle, waiting skills are played first; then a pending swap ends the
         /// round.

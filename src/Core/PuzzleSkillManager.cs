@@ -794,17 +794,17 @@ namespace Atlantis.Core
                         {
                             avaCoords.SubstractList(tmp);
                         }
+                    }
 
-                        // Candidates are grouped by each preferred type. A type listed twice is
-                        // looked up once.
-                        for (int j = 0; j < data.PreferList.Count; j++)
+                    // Candidates are grouped by each preferred type. A type listed twice is
+                    // looked up once.
+                    for (int j = 0; j < data.PreferList.Count; j++)
+                    {
+                        int typeselect = data.PreferList[j];
+                        if (!typecoords.ContainsKey(typeselect))
                         {
-                            int typeselect = data.PreferList[j];
-                            if (!typecoords.ContainsKey(typeselect))
-                            {
-                                List<Coordinate> coords = pan.GetPriorCoords(avaCoords, typeselect);
-                                typecoords.Add(typeselect, coords);
-                            }
+                            List<Coordinate> coords = pan.GetPriorCoords(avaCoords, typeselect);
+                            typecoords.Add(typeselect, coords);
                         }
                     }
 

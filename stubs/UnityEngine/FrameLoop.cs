@@ -1,4 +1,5 @@
-// The stand-in's own frame loop (not a Unity API): does Unity's per-frame calls of Start and Update on MonoBehaviours.
+// The stand-in's own frame loop (not a Unity API): does Unity's per-frame calls of Start and Update on MonoBehaviours,
+// and sends OnDestroy when a behaviour's GameObject is destroyed.
 
 using System;
 using System.Collections.Generic;
@@ -15,6 +16,7 @@ namespace UnityEngine
         private static readonly HashSet<MonoBehaviour> m_started = new HashSet<MonoBehaviour>();
         private static readonly Dictionary<Type, MethodInfo> m_startMethods = new Dictionary<Type, MethodInfo>();
         private static readonly Dictionary<Type, MethodInfo> m_updateMethods = new Dictionary<Type, MethodInfo>();
+        private static readonly Dictionary<Type, MethodInfo> m_destroyMethods = new Dictionary<Type, MethodInfo>();
 
         // One frame: sets Time.deltaTime, calls Start once on each behaviour that has not started, then Update,
         // on every live, enabled behaviour whose GameObject is active in the hierarchy. Behaviours added during
@@ -47,6 +49,11 @@ namespace UnityEngine
             m_behaviours.Clear();
             m_started.Clear();
             Time.deltaTime = 0f;
+        }
+
+        internal static void SendOnDestroy(MonoBehaviour behaviour)
+        {
+            Invoke(behaviour, "OnDestroy", m_destroyMethods);
         }
 
         internal static void Register(MonoBehaviour behaviour)

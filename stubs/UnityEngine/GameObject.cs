@@ -94,6 +94,10 @@ namespace UnityEngine
             }
             foreach (Component component in m_components)
             {
+                if (component is MonoBehaviour behaviour)
+                {
+                    FrameLoop.SendOnDestroy(behaviour);
+                }
                 component.MarkDestroyed();
             }
             m_transform.Detach();
