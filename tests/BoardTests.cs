@@ -50,7 +50,7 @@ namespace Atlantis.Tests
             }
             Assert.False(scene.BlockSwitched);
 
-            List<CoreBlock> run = new List<CoreBlock> { before[coords.IndexOf(new Coordinate(0, 8))], before[coords.IndexOf(new Coordinate(1, 8))], before[coords.IndexOf(new Coordinate(3, 8))] };
+            List<CoreBlock> run = new List<CoreBlock> { scene.Pan[new Coordinate(0, 8)], scene.Pan[new Coordinate(1, 8)], scene.Pan[new Coordinate(3, 8)] };
             Assert.True(scene.SwitchBlock(new Coordinate(2, 8), new Coordinate(3, 8)));
             Assert.True(scene.BlockSwitched);
             TestScene.Step(3f);

@@ -78,9 +78,7 @@ namespace Atlantis.Tests
             Coordinate source = FindAll(scene, 140078)[0];
             foreach(Coordinate near in scene.Pan.GetValidNearCoords(source))
             {
-                BlockInitArg arg = new BlockInitArg(scene.Pan);
-                arg.Id = 140070;
-                scene.Pan.PlaceBlock(new CoreBlock(arg), near);
+                TestScene.Paint(scene, near, 140070);
             }
 
             scene.Pan.InjectManager.Inject();

@@ -125,13 +125,16 @@ namespace Atlantis.Core
                 }
             }
 
-            if(IsIdle() && SkillManager.CheckSkill())
+            if(IsIdle())
             {
-                CheckNodes[CheckTag.SkillCheck].SetReady(true);
-            }
-            else if(IsIdle() && BlockSwitched)
-            {
-                EndRound();
+                if(SkillManager.CheckSkill())
+                {
+                    CheckNodes[CheckTag.SkillCheck].SetReady(true);
+                }
+                else if(BlockSwitched)
+                {
+                    EndRound();
+                }
             }
 
             foreach(CheckTag tag in Enum.GetValues(typeof(CheckTag)))
