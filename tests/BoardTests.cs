@@ -208,6 +208,13 @@ namespace Atlantis.Tests
             spawner.RemoveCollectBlock(second);
             spawner.RemoveCollectBlock(second);
             Assert.Equal(0, spawner.m_currentOnCountDic[140085]);
+
+            // A collect block of an id the level gives no total is taken off uncounted.
+            BlockInitArg arg = new BlockInitArg(pan);
+            arg.Id = 140086;
+            pan.PlaceBlock(new CoreBlock(arg), new Coordinate(4, 4));
+            pan.RemoveBlock(new Coordinate(4, 4));
+            Assert.Null(pan[new Coordinate(4, 4)]);
         }
 
         [Fact]

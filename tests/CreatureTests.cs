@@ -60,15 +60,23 @@ namespace Atlantis.Tests
         {
             PuzzlePanScene scene = TestScene.Start(3);
             CoreBlock source = scene.Pan[FindAll(scene, 140077)[0]];
+            // Only the cell above the source is left to infect.
+            Coordinate above = new Coordinate(source.Coord.x, source.Coord.y + 1);
+            foreach(Coordinate near in scene.Pan.GetValidNearCoords(source.Coord))
+            {
+                if(near != above)
+                {
+                    TestScene.Paint(scene, near, 140070);
+                }
+            }
 
             TestScene.Swap(scene);
             TestScene.StepUntil(delegate { return scene.Pan.InjectManager.InjectOnePairs.ContainsKey(source); });
 
             Assert.Equal("InfectSource_Infect", scene[source.Coord].Animator.CurrentState);
-            Coordinate target = scene.Pan.InjectManager.InjectOnePairs[source][0].Coord;
-            Assert.Equal(140077, scene.Pan[target].ID);
-            string direction = target.y == source.Coord.y + 1 || target.x == source.Coord.x + 1 ? "nianyeyou" : target.y == source.Coord.y - 1 ? "nianyexia" : "nianyezuo";
-            Assert.Equal(direction, scene[target].Animator.CurrentState);
+            Assert.Equal(above, scene.Pan.InjectManager.InjectOnePairs[source][0].Coord);
+            Assert.Equal(140077, scene.Pan[above].ID);
+            Assert.Equal("nianyeshang", scene[above].Animator.CurrentState);
         }
 
         [Fact]

@@ -173,6 +173,10 @@ public class SkillTests
         Perform(scene, Cast(1001, CharacterGroup.Mate));
 
         Assert.Equal(marked.GetRange(1, 2), Cells(scene, b => b.ID == PURPLE));
+        // The telegraph ended with the skill: its markers are gone and the next cast picks anew.
+        Assert.Null(scene.SkillManager.GetDelaySkillObj(marked[1]));
+        Perform(scene, Cast(1001, CharacterGroup.Mate));
+        Assert.True(Cells(scene, b => b.ID == PURPLE).Count > 2);
     }
 
     [Fact]

@@ -724,7 +724,7 @@ namespace Atlantis.Core
 		
 		/// <summary>
 		/// The on-board count is floored at zero, so removing more blocks than were counted cannot
-		/// make it negative.
+		/// make it negative. An id with no counter (a total of 0) is not counted.
 		/// </summary>
 		public void RemoveCollectBlock(CoreBlock block)
 		{
@@ -733,7 +733,7 @@ namespace Atlantis.Core
 				return;
 			}
 			
-			if(m_currentOnCountDic[block.ID] > 0)
+			if(m_currentOnCountDic.ContainsKey(block.ID) && m_currentOnCountDic[block.ID] > 0)
 			{
 				m_currentOnCountDic[block.ID]--;
 			}

@@ -111,12 +111,11 @@ namespace Atlantis.Core
 
 
         /// <summary>
-        /// Removes wrappers whose big block no longer exists in the core, but leaves them in
-        /// BigBlockWrappers.
+        /// Removes wrappers whose big block no longer exists in the core, with their blank wrappers.
         /// </summary>
         public void RefreshAll(bool isIgnoreAnim = false)
         {
-            foreach (PuzzleBlockBigWrapper key in BigBlockWrappers.Keys)
+            foreach (PuzzleBlockBigWrapper key in new List<PuzzleBlockBigWrapper>(BigBlockWrappers.Keys))
             {
                 if (m_coreManager.IsHadBigBlockInCoord(key.Coord))
                 {
@@ -124,7 +123,7 @@ namespace Atlantis.Core
                 }
                 else
                 {
-                    key.Remove(true);
+                    RemoveWrapper(key.Coord);
                 }
             }
         }

@@ -58,7 +58,7 @@ namespace Atlantis.Core
                     aniName = "nianyeyou";
                     if(node.Block.Coord.x == injectSrc.Coord.x && node.Block.Coord.y == injectSrc.Coord.y + 1)
                     {
-                        aniName = "nianyeyou";
+                        aniName = "nianyeshang";
                     }
                     else if(node.Block.Coord.x == injectSrc.Coord.x && node.Block.Coord.y == injectSrc.Coord.y - 1)
                     {

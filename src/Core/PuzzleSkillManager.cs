@@ -44,6 +44,10 @@ namespace Atlantis.Core
         {
             m_skillList.Clear();
             m_playerSkillEliminateUnits.Clear();
+            for (int i = 0; i < m_profiles.Count; i++)
+            {
+                AssetManager.Instance.DeSpawn(m_profiles[i]);
+            }
             m_profiles.Clear();
             m_skillScenter.Clear();
             m_lastSkillInfo.Clear();
@@ -280,7 +284,8 @@ namespace Atlantis.Core
             int totype = 0;
             List<Coordinate> findcoord = new List<Coordinate>();
             // During a telegraphed skill, only the markers still in m_DelaySkillObjList are hit.
-            // Markers removed through ClearDelayObj(coord) drop their cells from the skill.
+            // Markers removed through ClearDelayObj(coord) drop their cells from the skill. The
+            // skill ends the telegraph and takes its markers off the board.
             if (m_IsInDelaySkill)
             {
                 totype = m_DelaySkillToType;
@@ -288,6 +293,8 @@ namespace Atlantis.Core
                 {
                     findcoord.Add(m_DelaySkillObjList[i].Coord);
                 }
+                ClearDelayObj();
+                m_IsInDelaySkill = false;
             }
             else
             {
