@@ -202,29 +202,29 @@ namespace Atlantis.Core
                     BattleCharController target = targets[i];
                     // Targets are cast to MateInfo. A target without mate info is logged and
                     // skipped, and the other targets are still processed.
-                    MateInfo info1 = ((MateInfo)target.CharInfo);
-                    if ((info1 != null))
+                    MateInfo mateInfo = (MateInfo)target.CharInfo;
+                    if (mateInfo != null)
                     {
-                        if ((info1.isLeader))
+                        if (mateInfo.isLeader)
                         {
                             // For a leader, the same block type is recorded and decreased once per
                             // LeaderAddedType entry. AffectTypes can therefore hold duplicates,
                             // and ReleaseSkill adds the score back once per duplicate.
-                            for (int j = 0; j < info1.LeaderAddedType.Count; j++)
+                            for (int j = 0; j < mateInfo.LeaderAddedType.Count; j++)
                             {
-                                if (info1.blockType != BlockType.None)
+                                if (mateInfo.blockType != BlockType.None)
                                 {
-                                    info.AffectTypes.Add(info1.blockType);
-                                    HandleLastRoundSkill(info, info1.blockType);
+                                    info.AffectTypes.Add(mateInfo.blockType);
+                                    HandleLastRoundSkill(info, mateInfo.blockType);
                                 }
                             }
                         }
                         else
                         {
-                            if (info1.blockType != BlockType.None)
+                            if (mateInfo.blockType != BlockType.None)
                             {
-                                info.AffectTypes.Add(info1.blockType);
-                                HandleLastRoundSkill(info, info1.blockType);
+                                info.AffectTypes.Add(mateInfo.blockType);
+                                HandleLastRoundSkill(info, mateInfo.blockType);
                             }
                         }
                     }
@@ -537,7 +537,7 @@ namespace Atlantis.Core
                                 }
                                 else if (CoreDefine.IsPillBlock(totype))
                                 {
-                                    BlockInstanceData todata = BlockInstanceDataManager.Instance.GetData(totype); ;
+                                    BlockInstanceData todata = BlockInstanceDataManager.Instance.GetData(totype);
                                     if (todata != null)
                                     {
                                         // A pill of the same color as the tile keeps the
@@ -633,16 +633,16 @@ namespace Atlantis.Core
                                             arg0 = data.ToArg1;
                                         }
 
-                                        int item = UnityEngine.Random.Range(0, result.Count);
-                                        int totype1 = (int)result[item];
+                                        int index = UnityEngine.Random.Range(0, result.Count);
+                                        int addType = (int)result[index];
                                         BlockInstanceData addInstanceData = new BlockInstanceData();
-                                        addInstanceData.CopyDataFrom(BlockInstanceDataManager.Instance.GetData(totype1));
+                                        addInstanceData.CopyDataFrom(BlockInstanceDataManager.Instance.GetData(addType));
                                         addInstanceData.AddArg = arg0;
                                         pan.BlockChangeToType(block, addInstanceData, BlockGenerateFromType.CharacterThrow);
                                     }
                                     else if (CoreDefine.IsPillBlock(totype))
                                     {
-                                        BlockInstanceData todata = BlockInstanceDataManager.Instance.GetData(totype); ;
+                                        BlockInstanceData todata = BlockInstanceDataManager.Instance.GetData(totype);
                                         if (todata != null)
                                         {
                                             if (CoreDefine.IsSameColor(todata.MatchData.MatchType, block.ID))
@@ -711,8 +711,8 @@ namespace Atlantis.Core
                 if (CoreDefine.IsShield(data.ToType[0]) || CoreDefine.IsPillBlock(data.ToType[0]))
                 {
                     List<MatchType> matchTypes = m_panScene.Pan.Spawner.OnMatchTypes;
-                    int item = UnityEngine.Random.Range(0, matchTypes.Count);
-                    MatchType matchType = matchTypes[item];
+                    int index = UnityEngine.Random.Range(0, matchTypes.Count);
+                    MatchType matchType = matchTypes[index];
                     if (CoreDefine.IsShield(data.ToType[0]))
                     {
                         toType = (int)CoreDefine.MatchTypeToShield(matchType);
@@ -745,15 +745,15 @@ namespace Atlantis.Core
                     List<Coordinate> avaCoords = new List<Coordinate>();
                     Dictionary<int, List<Coordinate>> typecoords = new Dictionary<int, List<Coordinate>>();
                     List<Coordinate> result = new List<Coordinate>();
-                    List<Coordinate> tmp = new List<Coordinate>();
+                    List<Coordinate> excludedCoords = new List<Coordinate>();
 
                     List<CoordinateData> avoidedCoords = m_panScene.CurrentLevelData.AvoidCoords;
                     if (avoidedCoords.Count > 0)
                     {
                         for (int j = 0; j < avoidedCoords.Count; j++)
                         {
-                            CoordinateData data2 = avoidedCoords[j];
-                            tmp.Add(data2.Coord);
+                            CoordinateData avoidedCoord = avoidedCoords[j];
+                            excludedCoords.Add(avoidedCoord.Coord);
                         }
                     }
                     if (data.ToTargetType == FindBlockMethods.RowOneRandom)
@@ -791,15 +791,15 @@ namespace Atlantis.Core
                             avaCoords = pan.GetAllBuffableCoords();
                         }
 
-                        if (CoreDefine.IsShield((int)toType))
+                        if (CoreDefine.IsShield(toType))
                         {
                             List<Coordinate> downCoords = pan.Envelop.GetDownCoords();
                             avaCoords.SubstractList(downCoords);
                         }
 
-                        if (tmp.Count > 0)
+                        if (excludedCoords.Count > 0)
                         {
-                            avaCoords.SubstractList(tmp);
+                            avaCoords.SubstractList(excludedCoords);
                         }
                     }
 
@@ -838,15 +838,15 @@ namespace Atlantis.Core
                             int select = data.PreferList[prefer];
                             List<Coordinate> availableCoords = typecoords[select];
 
-                            if (tmp.Count > 0)
+                            if (excludedCoords.Count > 0)
                             {
-                                availableCoords.SubstractList(tmp);
+                                availableCoords.SubstractList(excludedCoords);
                             }
 
                             if (availableCoords.Count > 0)
                             {
-                                int item2 = UnityEngine.Random.Range(0, availableCoords.Count);
-                                Coordinate currentCoordinate = availableCoords[item2];
+                                int index = UnityEngine.Random.Range(0, availableCoords.Count);
+                                Coordinate currentCoordinate = availableCoords[index];
                                 result.Add(currentCoordinate);
                                 // The chosen cell is removed from every preference group and from
                                 // the candidates, so it cannot be picked twice.
@@ -864,9 +864,9 @@ namespace Atlantis.Core
                         {
                             while (result.Count < data.ToTargetArg0)
                             {
-                                int item3 = UnityEngine.Random.Range(0, avaCoords.Count);
-                                result.Add(avaCoords[item3]);
-                                avaCoords.RemoveAt(item3);
+                                int index = UnityEngine.Random.Range(0, avaCoords.Count);
+                                result.Add(avaCoords[index]);
+                                avaCoords.RemoveAt(index);
                                 if (avaCoords.Count == 0)
                                 {
                                     break;
@@ -886,7 +886,7 @@ namespace Atlantis.Core
                     List<Coordinate> result = func(input);
                     List<Coordinate> jamCoords = new List<Coordinate>();
 
-                    if (CoreDefine.IsJam((int)toType))
+                    if (CoreDefine.IsJam(toType))
                     {
                         for (int i = 0; i < result.Count; i++)
                         {
@@ -906,7 +906,7 @@ namespace Atlantis.Core
                     // is added and a warning is logged.
                     if (CoreDefine.IsSquareMethod(data.ToTargetType) && data.ToTargetArg2 != BlockSize.Default)
                     {
-                        List<Coordinate> resultResult = new List<Coordinate>();
+                        List<Coordinate> squareCoords = new List<Coordinate>();
                         result = pan.GetAllBlockableCoords(false);
 
                         bool shouldIgonrePanBlockPlace = false;
@@ -923,16 +923,16 @@ namespace Atlantis.Core
 
                         List<Coordinate>[] findCoordsCategory = new List<Coordinate>[] { jamCoords, result };
 
-                        for (int i = 0; resultResult.Count == 0 && i < findCoordsCategory.Length; i++)
+                        for (int i = 0; squareCoords.Count == 0 && i < findCoordsCategory.Length; i++)
                         {
                             List<Coordinate> findCoords = findCoordsCategory[i];
-                            if (pan.TryLocateSize(data.ToTargetArg2, findCoords, layer, resultResult, shouldIgonrePanBlockPlace))
+                            if (pan.TryLocateSize(data.ToTargetArg2, findCoords, layer, squareCoords, shouldIgonrePanBlockPlace))
                             {
-                                findcoord.AddRange(resultResult);
+                                findcoord.AddRange(squareCoords);
                             }
                         }
 
-                        if (resultResult.Count == 0)
+                        if (squareCoords.Count == 0)
                         {
                             Debug.LogWarning("Cant Place Square  " + data.ToTargetArg2.ToString());
                         }
@@ -944,7 +944,7 @@ namespace Atlantis.Core
                         for (int i = 0; i < result.Count; i++)
                         {
                             Coordinate coord = result[i];
-                            if (CoreDefine.IsPanBlock((int)toType) && pan.CanPlacePanBlock(coord)
+                            if (CoreDefine.IsPanBlock(toType) && pan.CanPlacePanBlock(coord)
                                     || (CoreDefine.IsBlock(toType) && pan.CanPlaceBlock(coord))
                                     || CoreDefine.IsBuff(toType) && pan.CanPlaceBuff(coord))
                             {
@@ -1005,7 +1005,7 @@ namespace Atlantis.Core
 
             List<Coordinate> validCoord = new List<Coordinate>();
             List<Coordinate> findedCoord = new List<Coordinate>();
-            List<Coordinate> tmp = new List<Coordinate>();
+            List<Coordinate> obstacleCoords = new List<Coordinate>();
             Coordinate center = new Coordinate(4, 4);
 
             if (data.ToTargetType == FindBlockMethods.RowOneRandom || data.ToTargetType == FindBlockMethods.RandomCount)
@@ -1016,37 +1016,37 @@ namespace Atlantis.Core
                 // leading 0 in PreferList means any obstacle.
                 if (data.PreferType == PreferType.Obstacle)
                 {
-                    tmp = pan.GetAllObstacleCoords();
+                    obstacleCoords = pan.GetAllObstacleCoords();
 
                     if (data.PreferList.Count > 0 && data.PreferList[0] != 0)
                     {
-                        tmp.RemoveAll(delegate (Coordinate s)
+                        obstacleCoords.RemoveAll(delegate (Coordinate s)
                         {
                             return (pan[s] == null || !data.PreferList.Contains(pan[s].ID));
                         });
                     }
 
-                    if (tmp.Count > 0)
+                    if (obstacleCoords.Count > 0)
                     {
-                        if (tmp.Count <= data.ToTargetArg0)
+                        if (obstacleCoords.Count <= data.ToTargetArg0)
                         {
-                            validCoord.AddRange(tmp);
+                            validCoord.AddRange(obstacleCoords);
                         }
                         else
                         {
                             while (validCoord.Count < data.ToTargetArg0)
                             {
-                                int index = UnityEngine.Random.Range(0, tmp.Count);
+                                int index = UnityEngine.Random.Range(0, obstacleCoords.Count);
                                 // m_skillScenter keeps obstacles already taken in this check. A
                                 // second eliminate skill before FinishPlaySkill will not pick them
                                 // again, but a skipped cell still counts as tried.
-                                if (!m_skillScenter.Contains(tmp[index]))
+                                if (!m_skillScenter.Contains(obstacleCoords[index]))
                                 {
-                                    validCoord.Add(tmp[index]);
-                                    m_skillScenter.Add(tmp[index]);
+                                    validCoord.Add(obstacleCoords[index]);
+                                    m_skillScenter.Add(obstacleCoords[index]);
                                 }
-                                tmp.RemoveAt(index);
-                                if (tmp.Count == 0) { break; }
+                                obstacleCoords.RemoveAt(index);
+                                if (obstacleCoords.Count == 0) { break; }
                             }
                         }
                     }
@@ -1134,19 +1134,19 @@ namespace Atlantis.Core
             CoreBlockPan pan = m_panScene.Pan;
             Vector3 fromPos = m_panScene.FXManager.FrontRoot.transform.InverseTransformPoint(arg.Info.Pos);
             List<Coordinate> result = new List<Coordinate>();
-            List<Coordinate> tmp = new List<Coordinate>();
+            List<Coordinate> bigBlockCoords = new List<Coordinate>();
 
             if (data.ToType.Count > 0)
             {
                 int toType = data.ToType[0];
                 if (CoreDefine.IsBigBlock(toType))
                 {
-                    tmp = pan.GetAllBigBlockCoords();
+                    bigBlockCoords = pan.GetAllBigBlockCoords();
                 }
 
                 if (data.ToTargetType == FindBlockMethods.RandomCount)
                 {
-                    result = tmp.RandomSelectList(data.ToTargetArg0);
+                    result = bigBlockCoords.RandomSelectList(data.ToTargetArg0);
                 }
             }
 
@@ -1201,13 +1201,11 @@ namespace Atlantis.Core
             CoreBlockPan pan = m_panScene.Pan;
             Vector3 fromPos = m_panScene.FXManager.FrontRoot.transform.InverseTransformPoint(arg.Info.Pos);
             List<CoreBlock> result = new List<CoreBlock>();
-            List<CoreBlock> tmp = new List<CoreBlock>();
-
-            tmp = pan.GetAllUnTriggerEnergyBlock();
+            List<CoreBlock> energyBlocks = pan.GetAllUnTriggerEnergyBlock();
 
             if (data.ToTargetType == FindBlockMethods.RandomCount)
             {
-                result = tmp.RandomSelectList(data.ToTargetArg0);
+                result = energyBlocks.RandomSelectList(data.ToTargetArg0);
             }
 
             if (result.Count != 0)
