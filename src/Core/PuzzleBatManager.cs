@@ -32,7 +32,7 @@ namespace Atlantis.Core
         {
             m_panScene = pan;
 			m_coreManager = m_panScene.Pan.BatManager;
-            m_isBatLevel = m_panScene.Pan.PanConfig.IsLevelHadBet;
+            m_isBatLevel = m_panScene.Pan.PanConfig.IsLevelHadBat;
             RegisterEvents();
             InitBatFence();
         }
@@ -259,14 +259,14 @@ namespace Atlantis.Core
                 m_fenceBreakFx = m_panScene.BatFenceBreak;
                 m_fenceFormFx = m_panScene.BatFenceForm;
 
-                RectTransform rt = (RectTransform)(object)m_fenceNormalFx.transform.parent;
-                if ((bool)rt)
+                RectTransform rt = (RectTransform)m_fenceNormalFx.transform.parent;
+                if (rt)
                 {
                     // Compares the screen aspect to a 640x1136 layout; for 750x1334 the ratio is
                     // about 1.0, for a wider 1080x1920 screen about 1.0 too, while 1536x2048 gives
                     // 1.33 and the fence strip is widened.
                     float ratio = (float)Screen.width / 640;
-                    ratio *= (float)1136 / Screen.height;
+                    ratio *= 1136f / Screen.height;
 
                     if (ratio != 1 )
                     {

@@ -65,7 +65,7 @@ namespace Atlantis.Core
 				{
 					var blank = blanks[i];
                     // Unity's bool operator skips blanks already destroyed.
-                    if ((bool)blank)
+                    if (blank)
 					{
 						m_panScene.PlaceWrapper(null, blank.BlockCoord);
                         blank.RemoveSelf(shouldImmediately);

@@ -50,7 +50,7 @@ namespace Atlantis.Core
                 PuzzleBlockWrapper wrapper = m_panScene[block.Coord];
                 Sprite origin = wrapper.Image.sprite;
                 Sprite sprite = null;
-                if ((bool) origin)
+                if (origin)
                 {
                     sprite = SpriteUtility.GetSprite(wrapper.Image.sprite.name);
                 }
@@ -74,7 +74,7 @@ namespace Atlantis.Core
                 // cell shows nothing until later refills.
                 m_panScene.RefreshCoordinate(block.Coord);
                 PuzzleBlockWrapper wrapper = m_panScene[block.Coord];
-                if ((bool) wrapper.Image)
+                if (wrapper.Image)
                 {
                     wrapper.Image.enabled = false;
                 }
@@ -128,7 +128,7 @@ namespace Atlantis.Core
                     PuzzleBlockWrapper wrapper = m_panScene[block.Coord];
                     Sprite origin = wrapper.Image.sprite;
                     Sprite sprite = null;
-                    if ((bool)origin)
+                    if (origin)
                     {
                         sprite = SpriteUtility.GetSprite(wrapper.Image.sprite.name);
                     }

@@ -95,7 +95,7 @@ namespace Atlantis
             {
                 if(CoreDefine.IsBat(id))
                 {
-                    config.IsLevelHadBet = true;
+                    config.IsLevelHadBat = true;
                 }
             }
 

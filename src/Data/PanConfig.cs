@@ -33,6 +33,6 @@ namespace Atlantis
         /// <summary>
         /// True when Blocks holds a bat.
         /// </summary>
-        public bool IsLevelHadBet;
+        public bool IsLevelHadBat;
     }
 }
