@@ -20,11 +20,11 @@ namespace Atlantis.Core
         private const int SHIELD_BASE = 140095;
         private const int PILL_BASE = 140116;
 
-        private const int RANDOM_CRYSTAL = 140092;
+        public const int RANDOM_CRYSTAL = 140092;
         public const int MOLE = 140064;
         private const int CLOUD = 140070;
         private const int JAM = 140075;
-        private const int INFECT_SOURCE = 140078;
+        public const int INFECT_SOURCE = 140078;
         private const int INFECT_SOURCE_2 = 140077;
         private const int COLLECT_BLOCK = 140085;
         private const int COLLECT_BLOCK_2 = 140086;

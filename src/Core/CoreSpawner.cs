@@ -1022,7 +1022,7 @@ namespace Atlantis.Core
                 arg.Id = (int)RollBlockType();
             }
 
-            if (arg.Id == 140092)
+            if (arg.Id == CoreDefine.RANDOM_CRYSTAL)
             {
                 arg.Id = (int)RollForGenerateCrystal();
             }

@@ -47,9 +47,9 @@ namespace Atlantis.Core
             {
                 string aniName = null;
                 // This source ID plays the source's own infect animation instead of a direction.
-                if(injectSrc.ID == 140078)
+                if(injectSrc.ID == CoreDefine.INFECT_SOURCE)
                 {
-                    aniName = ""+InjectAnimState.InfectSource_Infect.ToString();
+                    aniName = InjectAnimState.InfectSource_Infect.ToString();
                 }
                 else
                 {
